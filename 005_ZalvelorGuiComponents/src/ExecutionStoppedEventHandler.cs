@@ -1,0 +1,7 @@
+namespace Zalvelor.GuiComponents
+{
+    /// <summary>
+    /// Raised when scheduled execution stops.
+    /// </summary>
+    public delegate void ExecutionStoppedEventHandler();
+}

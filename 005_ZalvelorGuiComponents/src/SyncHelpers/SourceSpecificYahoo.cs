@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using Zalvelor.Controller;
+using Zalvelor.GuiComponents.GuiForms;
+
+namespace Zalvelor.GuiComponents.SyncHelpers {
+    /// <summary>
+    /// Yahoo source specifics: a local sync with one connection-properties wizard page.
+    /// </summary>
+    public class SourceSpecificYahoo : BaseSourceSpecific {
+
+        public SourceSpecificYahoo()
+            : base(SourceType.Yahoo, SyncType.Local) {
+        }
+
+        private static readonly List<Type> wizardPageTypes = new List<Type> { typeof(IYahooConnectionProperties) };
+
+        /// <summary>
+        /// Same shared list for create and edit; callers must not change it.
+        /// </summary>
+        public override IList<Type> GetWizardPageTypes(bool isEdit) {
+            return wizardPageTypes;
+        }
+    }
+}
