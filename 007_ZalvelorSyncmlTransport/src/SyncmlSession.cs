@@ -271,7 +271,7 @@ namespace Zalvelor.SyncmlTransport
                 Status syncStatus = packet.GetStatusByCmd("Sync");
                 if ((200 != syncStatus.Data) || (!syncStatus.Data.HasValue))
                 {
-                    log.ErrorFormat("Server reject authentication with Status Data: {0}", headerStatus.Data);
+                    log.ErrorFormat("Server reject authentication with Status Data: {0}", syncStatus.Data);
                     throw new SyncmlSyncException(ExceptionType.AuthenticationError);
                 }
             }

@@ -78,9 +78,8 @@ namespace Zalvelor.SyncmlTransport.VCard
                     return PhoneTypes.Pager;
                 case "PREF" :
                     return PhoneTypes.Preferred;
-                // VIDEO maps to the same flag as PREF, so the two cannot be told apart afterwards.
                 case "VIDEO" :
-                    return PhoneTypes.Preferred;
+                    return PhoneTypes.Video;
                 case "VOICE" :
                     return PhoneTypes.Voice;
                 case "WORK" :

@@ -183,8 +183,8 @@ namespace Zalvelor.SyncmlTransport.VCard
                                     throw new ZalvelorApplicationException("Invalid VCard formating");
                                 }
                                 // The line break is added back so the decoder can find and remove
-                                // "=\r\n" soft breaks; this assumes Environment.NewLine is "\r\n".
-                                codedText.Append(Environment.NewLine).Append(nextLine);
+                                // "=\r\n" soft breaks.
+                                codedText.Append("\r\n").Append(nextLine);
                             }
                             while (nextLine.EndsWith("=", StringComparison.OrdinalIgnoreCase));
                         }
