@@ -126,7 +126,7 @@ namespace Zalvelor.Skype
 			ClearEvents();
 			// Events are cleared first so that no callback fires into a released object. The
 			// forced collection then lets the runtime drop any remaining COM wrappers.
-			Marshal.ReleaseComObject(Skype);
+			if (Marshal.IsComObject(Skype)) Marshal.ReleaseComObject(Skype);
 			skype = null;
 
 			System.GC.Collect();
