@@ -32,21 +32,21 @@ namespace Zalvelor.Enablers
 
             VCardContact contact1 = new VCardContact();
             contact1.FirstName = "GivenName1";
-            contact1.Phones.Add(new VCardPhone(PhoneTypes.Cell, "+100000000001"));
+            contact1.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "+100000000001"));
             contact1.Phones.Add(new VCardPhone(PhoneTypes.Home, "+100000000002"));
             ńontactsToReturn.Add(contact1);
             ReturnContacts++;
 
             VCardContact contact2 = new VCardContact();
             contact2.FirstName = "GivenName2";
-            contact2.Phones.Add(new VCardPhone(PhoneTypes.Cell, "+100000000003"));
+            contact2.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "+100000000003"));
             ńontactsToReturn.Add(contact2);
             ReturnContacts++;
 
             VCardContact contact3 = new VCardContact();
             contact3.FirstName = "invalidContact";
             // A one-digit number included deliberately as a contact with an unusable phone number.
-            contact3.Phones.Add(new VCardPhone(PhoneTypes.Cell, "3"));
+            contact3.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "3"));
             ńontactsToReturn.Add(contact3);
             ReturnContacts++;
         }
