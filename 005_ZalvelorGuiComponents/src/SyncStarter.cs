@@ -131,7 +131,7 @@ namespace Zalvelor.GuiComponents
                     sourceSettingsHelper.UpdateSettings(connection, settings);
                     settingsHelper.SaveAndLoadUserSettings();
                 }
-                return true;
+                return result;
             }
             catch (Exception e)
             {
@@ -164,7 +164,7 @@ namespace Zalvelor.GuiComponents
                     result = true;
                     guiLog.Info("Synchronization was successfully finished.");
                     break;
-                case SyncReturnType.Cancellation:
+                case SyncReturnType.CanceledByUser:
                     guiLog.Info("Synchronization was canceled by user");
                     break;
                 case SyncReturnType.Error:

@@ -6,7 +6,6 @@ using Castle.Core;
 using Castle.Core.Resource;
 using Castle.Facilities.TypedFactory;
 using Castle.MicroKernel;
-using Castle.MicroKernel.Facilities.TypedFactory;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.Resolvers.SpecializedResolvers;
 using Castle.Windsor;
@@ -57,9 +56,8 @@ namespace Zalvelor.GuiComponents
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
 
-            container.Register(AllTypes
-                                   .Of<IBaseWizardPage>()
-                                   .FromAssembly(assembly)
+            container.Register(Classes.FromAssembly(assembly)
+                                   .BasedOn<IBaseWizardPage>()
                                    .WithService.Base()
                                    .Configure(c => c.LifeStyle.Is(LifestyleType.Transient))
                                    .Unless(c => new[] { typeof(BaseWizardPage).TypeHandle, typeof(UserNamePassword).TypeHandle }.Contains(c.TypeHandle)));
@@ -99,11 +97,10 @@ namespace Zalvelor.GuiComponents
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             // Every IControllerBase<> implementation in this assembly is registered transient
-            // under its first interface.
-            container.Register(AllTypes
-                                   .Of(typeof(IControllerBase<>))
-                                   .FromAssembly(assembly)
-                                   .WithService.FirstInterface()
+            // under its own interface that extends IControllerBase<> (IMainFormController...).
+            container.Register(Classes.FromAssembly(assembly)
+                                   .BasedOn(typeof(IControllerBase<>))
+                                   .WithService.FromInterface()
                                    .Configure(c => c.LifeStyle.Is(LifestyleType.Transient)))
 
                 .Register(Component.For<INewSourceWizardView>().ImplementedBy<NewSourceWizard>().LifeStyle.Transient)
@@ -125,9 +122,8 @@ namespace Zalvelor.GuiComponents
             // specific are shared by all users.
             container.Register(Component.For<ISourceSpecificsContainer>().ImplementedBy<SourceSpecificsContainer>().LifeStyle.Singleton);
 
-            container.Register(AllTypes
-                                   .Of<BaseSourceSpecific>()
-                                   .FromAssembly(assembly)
+            container.Register(Classes.FromAssembly(assembly)
+                                   .BasedOn<BaseSourceSpecific>()
                                    .WithService.Base()
                                    .Configure(c => c.LifeStyle.Is(LifestyleType.Singleton)));
         }

@@ -8,6 +8,6 @@ namespace Zalvelor.GuiComponents.Drm
     /// </summary>
     public enum DrmResult
     {
-        Unknown, Trial, Purchased
+        Unknown, Trial, Purchased, SkypeNotRunning
     }
 }

@@ -167,13 +167,13 @@ namespace Zalvelor.GuiComponents.GuiForms {
             "Microsoft.Design",
             "CA1031:DoNotCatchGeneralExceptionTypes")]
         public SyncStatus DoAsynchronousWork() {
-            // Every exception becomes an InternalError status, so the completion handler always
+            // Every exception becomes an Error status, so the completion handler always
             // gets a SyncStatus result.
             try {
                 return DoTheJobDelegate();
             } catch (Exception ex) {
                 log.Error("Exception during calling DoTheJobDelegate.", ex);
-                return new SyncStatus(SyncReturnType.InternalError, "Internal error. Please contact Zalvelor support on http://zalvelor.example/support.", true);
+                return new SyncStatus(SyncReturnType.Error, "Internal error. Please contact Zalvelor support on http://zalvelor.example/support.", true);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Zalvelor.GuiComponents.GuiForms {
             var syncStatus = (SyncStatus)e.Result;
             try {
                 SetProgressBarComplete();
-                var isSuccess = syncStatus.ResultStatus == SyncReturnType.OK;
+                var isSuccess = syncStatus.ResultStatus == SyncReturnType.Success;
                 EnableControls(syncStatus.ErrorMessage, isSuccess, syncStatus.ShowLog);
             }
             finally {

@@ -255,7 +255,7 @@ namespace Zalvelor.GuiComponents.GuiForms
         {
             // Only a success is reported here; any other status is left for the background job
             // view to show.
-            if ( result.ResultStatus != SyncReturnType.Ok)
+            if ( result.ResultStatus != SyncReturnType.Success)
             {
                 return;
             }

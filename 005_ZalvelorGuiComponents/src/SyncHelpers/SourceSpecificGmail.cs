@@ -11,7 +11,7 @@ namespace Zalvelor.GuiComponents.SyncHelpers
     public class SourceSpecificGmail : BaseSourceSpecific
     {
         public SourceSpecificGmail()
-            : base(SourceType.Gmail, Zalvelor.Controller.SyncType.GmailAuth)
+            : base(SourceType.Gmail, Zalvelor.Controller.SyncType.Gmail)
         {
         }
 

@@ -5,12 +5,12 @@ using Zalvelor.GuiComponents.GuiForms;
 
 namespace Zalvelor.GuiComponents.SyncHelpers {
     /// <summary>
-    /// Yahoo source specifics: a local sync with one connection-properties wizard page.
+    /// Yahoo source specifics: one connection-properties wizard page.
     /// </summary>
     public class SourceSpecificYahoo : BaseSourceSpecific {
 
         public SourceSpecificYahoo()
-            : base(SourceType.Yahoo, SyncType.Local) {
+            : base(SourceType.Yahoo, SyncType.Yahoo) {
         }
 
         private static readonly List<Type> wizardPageTypes = new List<Type> { typeof(IYahooConnectionProperties) };

@@ -10,7 +10,7 @@ namespace SampleAppendersApp.Appender
     /// <summary>
     /// Passes the message of a log4net event to event handlers.
     /// </summary>
-    public class MessageLoggedEventArgs : EventArgs
+    public partial class MessageLoggedEventArgs : EventArgs
     {
         private readonly LoggingEventData loggingEventData;
 

@@ -6,7 +6,7 @@ namespace SampleAppendersApp.Appender
     /// <summary>
     /// Carries one log4net event to handlers of FireEventAppender.MessageLoggedEvent.
     /// </summary>
-    public class MessageLoggedEventArgs : EventArgs
+    public partial class MessageLoggedEventArgs : EventArgs
     {
         private readonly LoggingEvent m_loggingEvent;
 

@@ -251,12 +251,12 @@ namespace Zalvelor.GuiComponents.GuiForms.CommonWizardPages.Gmail
         private void SetSuccessfullStatusAndFillGroups(SyncStatus result)
         {
             // Failed or cancelled loads leave the list and the status text unchanged.
-            if (result.ResultStatus != SyncReturnType.Done) return;
+            if (result.ResultStatus != SyncReturnType.Success) return;
 
             var groups = result as SyncStatusGroups;
             string text = string.Format(Constants.LogFormatProvider, "Successfully loaded {0} groups", result.Count);
             backgroundJob.UpdateStatusText(text, true);
-            // A Done status that is not a SyncStatusGroups updates only the count text.
+            // A Success status that is not a SyncStatusGroups updates only the count text.
             if (groups == null)
             {
                 return;
