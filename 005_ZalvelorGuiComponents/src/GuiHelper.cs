@@ -185,6 +185,23 @@ namespace Zalvelor.GuiComponents
             IWhatsNew whatsNewController = null;
             try
             {
+                GuiSettings guiSettings = settingsHelper.GuiSettings;
+                if (guiSettings.WhatsNewVersion == Version)
+                {
+                    return;
+                }
+                whatsNewController = factory.Create<IWhatsNew>();
+                whatsNewController.ShowDialog();
+                // Shown again at the next start until the user unticks "show next time".
+                if (!whatsNewController.ShowNextTime)
+                {
+                    guiSettings.WhatsNewVersion = Version;
+                    settingsHelper.SaveAndLoadGuiSettings();
+                }
+            }
+            catch (Exception exception)
+            {
+                log.Error("Exception in What's new window", exception);
             }
             finally
             {
