@@ -787,7 +787,9 @@ namespace Zalvelor.GuiComponents {
         }
 
         private void MainFormResize(object sender, EventArgs e) {
-            controller.ResizeEvent();
+            // Mono may rescale the form inside InitializeComponent, before a controller is set.
+            if (controller != null)
+                controller.ResizeEvent();
         }
 
         private void NotifyIconMouseDoubleClick(object sender, MouseEventArgs e) {

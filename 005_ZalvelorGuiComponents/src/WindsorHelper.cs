@@ -97,10 +97,11 @@ namespace Zalvelor.GuiComponents
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             // Every IControllerBase<> implementation in this assembly is registered transient
-            // under its own interface that extends IControllerBase<> (IMainFormController...).
+            // under each of its interfaces, so IMainFormController finds it whatever order the
+            // runtime lists them in.
             container.Register(Classes.FromAssembly(assembly)
                                    .BasedOn(typeof(IControllerBase<>))
-                                   .WithService.FromInterface()
+                                   .WithService.AllInterfaces()
                                    .Configure(c => c.LifeStyle.Is(LifestyleType.Transient)))
 
                 .Register(Component.For<INewSourceWizardView>().ImplementedBy<NewSourceWizard>().LifeStyle.Transient)
