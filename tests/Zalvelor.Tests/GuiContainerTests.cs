@@ -1,0 +1,53 @@
+using System;
+using Xunit;
+using Zalvelor.Controller;
+using Zalvelor.GuiComponents;
+using Zalvelor.GuiComponents.Drm;
+using Zalvelor.GuiComponents.GuiForms;
+using Zalvelor.GuiComponents.SyncHelpers;
+
+namespace Zalvelor.Tests
+{
+    public class GuiContainerTests
+    {
+        [Fact]
+        public void Container_CreatesTheMainWindow_WhoseTitleShowsTrialMode()
+        {
+            using (IContainerDecorator container = WindsorHelper.InitContainer(new RuntimeSettings()))
+            {
+                Assert.NotNull(container.Resolve<IGuiHelper>());
+                var settingsHelper = container.Resolve<ISettingsHelper>();
+                settingsHelper.UserSettings = new UserSettings();
+                settingsHelper.GuiSettings = new GuiSettings();
+
+                var factory = container.Resolve<IGenericFactory>();
+                Assert.NotNull(factory.Create<IScheduleFormsController>().View);
+                IMainFormController controller = factory.Create<IMainFormController>();
+                controller.Init();
+
+                Assert.EndsWith("(Trial mode)", controller.View.Text);
+                ((IDisposable)controller.View).Dispose();
+            }
+        }
+
+        [Fact]
+        public void ImportSettings_CarryTheSkypeGroupSkipFaxAndImportOnlyChoices()
+        {
+            var settingsHelper = new GuiComponents.Helpers.SettingsHelper
+            {
+                UserSettings = new UserSettings { SkypeDestinationGroupName = "Friends", MakeImportOnly = true }
+            };
+            var plaxo = new SourceSpecificPlaxo { SettingsHelper = settingsHelper };
+            var connection = new SourceConnection { UserName = "user", Password = "secret", SkipFaxNumbers = true };
+
+            var settings = (UserNamePasswordSettings)plaxo.InitSettings(connection);
+
+            Assert.Equal(SyncType.Plaxo, settings.SyncType);
+            Assert.Equal("user", settings.UserName);
+            Assert.Equal("secret", settings.Password);
+            Assert.Equal("Friends", settings.SkypeGroup);
+            Assert.True(settings.SkipFaxNumber);
+            Assert.True(settings.MakeImportOnly);
+        }
+    }
+}
