@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 using Zalvelor.Enablers.Gmail;
 
@@ -7,28 +6,11 @@ namespace Zalvelor.GuiComponents.GuiForms.OAuthCodeProvider
 {
     /// <summary>
     /// Shows the authorisation URL and takes the code the user pastes from the sign-in page. The
-    /// dialog runs on the UI thread through SyncContext when it is set.
+    /// caller runs it on the UI thread through the SyncContext its settings carry.
     /// </summary>
     public class OAuthCodeProvider : IOAuth2CodeProvider
     {
-        public SynchronizationContext SyncContext { get; set; }
-
         public string GetCode(string authorisationUrl)
-        {
-            string code = null;
-            SendOrPostCallback askCode = state => code = AskCode(authorisationUrl);
-            if (SyncContext != null)
-            {
-                SyncContext.Send(askCode, null);
-            }
-            else
-            {
-                askCode(null);
-            }
-            return code;
-        }
-
-        private static string AskCode(string authorisationUrl)
         {
             using (var form = new Form())
             {
