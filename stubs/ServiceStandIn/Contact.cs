@@ -30,6 +30,7 @@ namespace ServiceStandIn
         public string VCard;
         public string LastName = "", FirstName = "", MiddleName = "", Prefix = "", Suffix = "", Organization = "";
         public readonly List<Phone> Phones = new List<Phone>();
+        public readonly List<string> Groups = new List<string>();
 
         public string DisplayName
         {
@@ -41,7 +42,8 @@ namespace ServiceStandIn
         }
 
         /// <summary>
-        /// Reads every BEGIN:VCARD..END:VCARD block: N, ORG and TEL (bare or TYPE= types); folded lines are joined.
+        /// Reads every BEGIN:VCARD..END:VCARD block: N, ORG, TEL (bare or TYPE= types) and CATEGORIES (the groups);
+        /// folded lines are joined.
         /// </summary>
         public static List<Contact> Load(string file)
         {
@@ -95,6 +97,11 @@ namespace ServiceStandIn
                     break;
                 case "ORG":
                     Organization = parts[0];
+                    break;
+                case "CATEGORIES":
+                    foreach (string group in value.Split(','))
+                        if (group.Trim().Length > 0)
+                            Groups.Add(group.Trim());
                     break;
                 case "TEL":
                     if (value.Length == 0)

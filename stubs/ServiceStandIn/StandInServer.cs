@@ -1,4 +1,4 @@
-// Stand-in of the outside contact services (SyncML, MemoToo, Plaxo, Yahoo) for this program: an HTTP server on localhost.
+// Stand-in of the outside contact services (SyncML, MemoToo, Plaxo, Yahoo, Google) for this program: an HTTP server on localhost.
 using System;
 using System.IO;
 using System.Net;
@@ -16,6 +16,7 @@ namespace ServiceStandIn
         private readonly HttpListener listener = new HttpListener();
         private readonly SyncmlService syncml = new SyncmlService();
         private readonly WebServices web = new WebServices();
+        private readonly GoogleService google = new GoogleService();
         private string dataFolder;
         private Thread thread;
 
@@ -89,6 +90,9 @@ namespace ServiceStandIn
                     case "plaxo":
                     case "yahoo":
                         web.Answer(context, account, contacts);
+                        break;
+                    case "google":
+                        google.Answer(context, account, contacts);
                         break;
                     default:
                         Send(context, 404, "text/plain", "Not found");
