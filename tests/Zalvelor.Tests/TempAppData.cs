@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The tests share the stand-ins' files and port 18080, so they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Zalvelor.Tests
 {
