@@ -11,7 +11,7 @@ namespace Zalvelor.GuiComponents.GuiForms
             ISourceSpecificsContainer sourceSpecificsContainer)
             : base(backgroundJobController, syncControllerFactory, sourceSpecificsContainer[SourceType.MemoToo])
         {
-            UserNameCaption = "MemoToo username";
+            UserNameCaption = "MemoToo login";
         }
 
         public override string Title
