@@ -64,7 +64,15 @@ namespace Zalvelor.GuiComponents.WindowCommunication {
             // Zero means not yet registered, since a registered message id is never zero; the id
             // is cached after the first lookup.
             if (messageIdShowWindow == 0) {
-                messageIdShowWindow = NativeMethods.RegisterWindowMessage(MesssageShowWindow);
+                try {
+                    messageIdShowWindow = NativeMethods.RegisterWindowMessage(MesssageShowWindow);
+                }
+                catch (EntryPointNotFoundException e) {
+                    // No user32 here (Mono on Linux): no message can match, and the exception must
+                    // not escape WndProc, where it leaves the main window hidden.
+                    commandLog.Debug("RegisterWindowMessage is not available.", e);
+                    messageIdShowWindow = uint.MaxValue;
+                }
             }
 
             return messageIdShowWindow;
