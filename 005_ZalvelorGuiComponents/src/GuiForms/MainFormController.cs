@@ -332,6 +332,8 @@ namespace Zalvelor.GuiComponents.GuiForms
             }
             else
             {
+                // The designer's CenterScreen would otherwise win over the saved place (Mono centres after Load).
+                view.StartPosition = FormStartPosition.Manual;
                 view.Location = settings.MainFormPosition;
             }
         }
