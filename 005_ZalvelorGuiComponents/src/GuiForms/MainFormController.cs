@@ -85,10 +85,6 @@ namespace Zalvelor.GuiComponents.GuiForms
         private void SetNotifyIconVizibility()
         {
             view.NotifyIconVisible = isTraybarMinimizationSupported;
-            if (isTraybarMinimizationSupported)
-            {
-                MinimizeIfAutoStart();
-            }
         }
 
         public IViewMainForm View
@@ -111,9 +107,10 @@ namespace Zalvelor.GuiComponents.GuiForms
         {
             if (isAutoStart)
             {
-                view.WindowState = FormWindowState.Minimized;
-                // Hides the form and removes it from the taskbar so it lives only in the tray.
+                // Hides the form and removes it from the taskbar so it lives only in the tray; minimized
+                // after, as a Resize while Mono recreates the handle would leave the new one on screen.
                 RestoreOrMinimizeForm(false);
+                view.WindowState = FormWindowState.Minimized;
             }
 
             SetTraybarMenuOpenItemText();
@@ -515,6 +512,11 @@ namespace Zalvelor.GuiComponents.GuiForms
 
         public void WindowTheFirstTimeShown()
         {
+            // Not in Init: hiding to the tray recreates the handle, which hangs Mono while the form loads.
+            if (isTraybarMinimizationSupported)
+            {
+                MinimizeIfAutoStart();
+            }
             guiHelper.OptionalShowWhatsNew();
         }
     }
