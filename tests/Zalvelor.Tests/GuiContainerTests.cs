@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
 using Xunit;
 using Zalvelor.Controller;
 using Zalvelor.GuiComponents;
@@ -27,6 +29,38 @@ namespace Zalvelor.Tests
 
                 Assert.EndsWith("(Trial mode)", controller.View.Text);
                 ((IDisposable)controller.View).Dispose();
+            }
+        }
+
+        [Fact]
+        public void MainWindow_OpensAtItsSavedPlace_AndAutostartHidesItToTheTray()
+        {
+            var saved = new GuiSettings { MainFormPosition = new Point(100, 120), MainFormSize = new Size(700, 500) };
+            ShowMainWindow(new RuntimeSettings(), saved, form =>
+            {
+                Assert.Equal(saved.MainFormPosition, form.Location);
+                Assert.Equal(saved.MainFormSize, form.Size);
+            });
+            ShowMainWindow(new RuntimeSettings { IsAutoStart = true, IsTrayBarMinimizationSupported = true }, new GuiSettings(), form =>
+            {
+                Assert.False(form.Visible);
+                Assert.Equal(FormWindowState.Minimized, form.WindowState);
+            });
+        }
+
+        private static void ShowMainWindow(RuntimeSettings runtimeSettings, GuiSettings guiSettings, Action<Form> check)
+        {
+            using (IContainerDecorator container = WindsorHelper.InitContainer(runtimeSettings))
+            {
+                var settingsHelper = container.Resolve<ISettingsHelper>();
+                settingsHelper.UserSettings = new UserSettings();
+                settingsHelper.GuiSettings = guiSettings;
+                using (var form = (Form)container.Resolve<IGenericFactory>().Create<IMainFormController>().View)
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    check(form);
+                }
             }
         }
 
