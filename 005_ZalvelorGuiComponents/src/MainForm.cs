@@ -801,6 +801,8 @@ namespace Zalvelor.GuiComponents {
         }
 
         private void MainFormShown(object sender, EventArgs e) {
+            // Mono raises Shown again when the form is shown while this handler still runs (What's new open).
+            Shown -= MainFormShown;
             controller.WindowTheFirstTimeShown();
         }
 

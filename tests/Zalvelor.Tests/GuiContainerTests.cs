@@ -36,30 +36,46 @@ namespace Zalvelor.Tests
         public void MainWindow_OpensAtItsSavedPlace_AndAutostartHidesItToTheTray()
         {
             var saved = new GuiSettings { MainFormPosition = new Point(100, 120), MainFormSize = new Size(700, 500) };
-            ShowMainWindow(new RuntimeSettings(), saved, form =>
+            ShowMainWindow(new RuntimeSettings(), saved, (controller, form) =>
             {
                 Assert.Equal(saved.MainFormPosition, form.Location);
                 Assert.Equal(saved.MainFormSize, form.Size);
             });
-            ShowMainWindow(new RuntimeSettings { IsAutoStart = true, IsTrayBarMinimizationSupported = true }, new GuiSettings(), form =>
+            ShowMainWindow(new RuntimeSettings { IsAutoStart = true, IsTrayBarMinimizationSupported = true }, new GuiSettings(), (controller, form) =>
             {
                 Assert.False(form.Visible);
                 Assert.Equal(FormWindowState.Minimized, form.WindowState);
+                Assert.Equal("Open", controller.View.TrayBarMenuOpenItemText);
+
+                controller.HideOrRestoreInTray();
+                Application.DoEvents();
+                Assert.True(form.Visible);
+                Assert.Equal("Hide", controller.View.TrayBarMenuOpenItemText);
+
+                controller.NotifyIconMouseDoubleClicked(MouseButtons.Left);
+                Application.DoEvents();
+                Assert.False(form.Visible);
+                Assert.Equal("Open", controller.View.TrayBarMenuOpenItemText);
+
+                controller.HideOrRestoreInTray();
+                Application.DoEvents();
+                Assert.True(form.Visible);
             });
         }
 
-        private static void ShowMainWindow(RuntimeSettings runtimeSettings, GuiSettings guiSettings, Action<Form> check)
+        private static void ShowMainWindow(RuntimeSettings runtimeSettings, GuiSettings guiSettings, Action<IMainFormController, Form> check)
         {
             using (IContainerDecorator container = WindsorHelper.InitContainer(runtimeSettings))
             {
                 var settingsHelper = container.Resolve<ISettingsHelper>();
                 settingsHelper.UserSettings = new UserSettings();
                 settingsHelper.GuiSettings = guiSettings;
-                using (var form = (Form)container.Resolve<IGenericFactory>().Create<IMainFormController>().View)
+                IMainFormController controller = container.Resolve<IGenericFactory>().Create<IMainFormController>();
+                using (var form = (Form)controller.View)
                 {
                     form.Show();
                     Application.DoEvents();
-                    check(form);
+                    check(controller, form);
                 }
             }
         }

@@ -432,13 +432,15 @@ namespace Zalvelor.GuiComponents.GuiForms
 
         public void HideOrRestoreInTray()
         {
-            // A minimized form is restored; anything else is minimized first and then hidden to
-            // the tray.
-            bool makeFormVisible = view.WindowState == FormWindowState.Minimized;
+            // A minimized or hidden form is restored; anything else is minimized first and then
+            // hidden to the tray (under Mono a hidden form's WindowState need not read Minimized).
+            bool makeFormVisible = view.WindowState == FormWindowState.Minimized || !view.Visible;
             if (!makeFormVisible)
                 view.WindowState = FormWindowState.Minimized;
 
             RestoreOrMinimizeForm(makeFormVisible);
+            // Mono raises no Resize when a shown form's state already reads Normal.
+            SetTraybarMenuOpenItemText();
         }
 
         public void ExplicitExit()
@@ -498,7 +500,7 @@ namespace Zalvelor.GuiComponents.GuiForms
         #region Private methods
         private void SetTraybarMenuOpenItemText()
         {
-            bool formMinimized = view.WindowState == FormWindowState.Minimized;
+            bool formMinimized = view.WindowState == FormWindowState.Minimized || !view.Visible;
             view.TrayBarMenuOpenItemText = formMinimized ? "Open" : "Hide";
         }
         #endregion
