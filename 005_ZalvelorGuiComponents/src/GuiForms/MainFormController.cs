@@ -433,8 +433,8 @@ namespace Zalvelor.GuiComponents.GuiForms
         public void HideOrRestoreInTray()
         {
             // A minimized or hidden form is restored; anything else is minimized first and then
-            // hidden to the tray (under Mono a hidden form's WindowState need not read Minimized).
-            bool makeFormVisible = view.WindowState == FormWindowState.Minimized || !view.Visible;
+            // hidden to the tray.
+            bool makeFormVisible = IsFormInTray;
             if (!makeFormVisible)
                 view.WindowState = FormWindowState.Minimized;
 
@@ -500,8 +500,15 @@ namespace Zalvelor.GuiComponents.GuiForms
         #region Private methods
         private void SetTraybarMenuOpenItemText()
         {
-            bool formMinimized = view.WindowState == FormWindowState.Minimized || !view.Visible;
-            view.TrayBarMenuOpenItemText = formMinimized ? "Open" : "Hide";
+            view.TrayBarMenuOpenItemText = IsFormInTray ? "Open" : "Hide";
+        }
+
+        /// <summary>
+        /// Minimized or hidden (under Mono a hidden form's WindowState need not read Minimized).
+        /// </summary>
+        private bool IsFormInTray
+        {
+            get { return view.WindowState == FormWindowState.Minimized || !view.Visible; }
         }
         #endregion
         #region Properties
