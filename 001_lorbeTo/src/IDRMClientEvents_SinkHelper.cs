@@ -131,7 +131,7 @@ namespace lorbeTo
             {
                 // The count is captured before RemoveAt. The break right after removal keeps the
                 // shifted list from being indexed.
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -195,7 +195,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -252,7 +252,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -308,7 +308,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.

@@ -131,7 +131,7 @@ namespace lorbeTo
             {
                 // The count is read before RemoveAt. This works only because the loop breaks right
                 // after removal, before the shifted indices matter.
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -194,7 +194,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -250,7 +250,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -307,7 +307,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.

@@ -119,7 +119,7 @@ namespace lorbeTo
             {
                 // The count is taken before removal. This is safe only because the loop breaks
                 // right after RemoveAt, so the shifted indices are never read.
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
@@ -184,7 +184,7 @@ namespace lorbeTo
         {
             lock(this)
             {
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.

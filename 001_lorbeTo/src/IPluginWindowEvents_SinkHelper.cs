@@ -97,7 +97,7 @@ namespace lorbeTo
             {
                 // The count is taken before removal. The break after RemoveAt keeps the shifted
                 // list from being read.
-                int Size = m_aEventSinkHelpers.Count;
+                int Size = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0 ; i < Size ; ++i)
                 {
                     // Check if the current interface is the interface we are looking for.
