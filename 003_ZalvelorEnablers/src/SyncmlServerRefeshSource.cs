@@ -119,7 +119,7 @@ namespace Zalvelor.Enablers
         /// </summary>
         private static string CalcSourceLocUri(string userName)
         {
-            byte[] accountHashBytes = System.Text.Encoding.UTF8.GetBytes(userName.ToUpper());
+            byte[] accountHashBytes = System.Text.Encoding.UTF8.GetBytes(userName.ToUpperInvariant());
             HashAlgorithm hash = new SHA1CryptoServiceProvider();
             byte[] locURIBinaryData = hash.ComputeHash(accountHashBytes);
             return "Zalvelor_" + Convert.ToBase64String(locURIBinaryData);

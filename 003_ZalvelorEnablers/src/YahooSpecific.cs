@@ -82,8 +82,8 @@ namespace Zalvelor.Enablers
         {
             var res = GetInputControlsNameAndValueInPage(content, new HashSet<string>() { "login", "passwd" });
             var sb = new StringBuilder(res);
-            // Only the credentials are escaped; scraped hidden values are sent exactly as they
-            // appear in the page.
+            // The scraped hidden values come back HTML-decoded and escaped; the credentials are
+            // escaped here.
             sb.AppendFormat("{0}={1}&{2}={3}", "login", Uri.EscapeDataString(username ?? string.Empty), "passwd", Uri.EscapeDataString(password ?? string.Empty));
             res = sb.ToString();
             return res;
@@ -207,7 +207,7 @@ namespace Zalvelor.Enablers
                 parameterName = match.Groups["Name"].Value;
                 if (!ignoreParemeters.Contains(parameterName))
                 {
-                    retVal += parameterName + "=" + match.Groups["ParameterValue"].Value + "&";
+                    retVal += parameterName + "=" + Uri.EscapeDataString(WebUtility.HtmlDecode(match.Groups["ParameterValue"].Value)) + "&";
                 }
             }
             return retVal;

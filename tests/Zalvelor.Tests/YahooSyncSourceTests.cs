@@ -34,6 +34,9 @@ namespace Zalvelor.Tests
             yahoo.Document = "<addressbook><request-status>OK</request-status></addressbook>";
             Assert.Empty(new YahooSyncSource(yahoo).GetSyncElements(settings));
             Assert.Throws<NotSupportedException>(() => new YahooSyncSource(yahoo).FetchGroups(settings));
+
+            Assert.Equal(".done=a%26b%3Dc%20d&login=jan&passwd=p%26w",
+                YahooSpecific.SetFormValues("<input type=\"hidden\" name=\".done\" value=\"a&amp;b=c d\">", "jan", "p&w"));
         }
     }
 }
