@@ -579,12 +579,11 @@ namespace Zalvelor.GuiComponents {
 
             richTextLog.AppendText(s);
 
-            // RichTextBox stores each line break as a single "\n", but Environment.NewLine is two
-            // characters. The +1 makes up for that difference. For example, with the text "ab" and
-            // the message "cd", s is "\r\ncd" (4 characters) and the text becomes "ab\ncd" (5
-            // characters). The start index is then 5 - 4 + 1 = 2, which is the "\n" just before
-            // "cd". Only the new record gets the colour.
-            richTextLog.Select(richTextLog.Text.Length - s.Length + 1, richTextLog.Text.Length);
+            // RichTextBox stores each line break as a single "\n", whatever Environment.NewLine is,
+            // so the record is measured by its message alone. For example, with the text "ab" and
+            // the message "cd", the text becomes "ab\ncd" and the start index is 5 - 2 = 3, the
+            // "c"; into an empty log it is 0. Only the new record gets the colour.
+            richTextLog.Select(richTextLog.Text.Length - syncReportProgress.Message.Length, richTextLog.Text.Length);
             richTextLog.SelectionColor = syncReportProgress.Color;
 
             // Collapsing the selection to the end means the next AppendText does not inherit this

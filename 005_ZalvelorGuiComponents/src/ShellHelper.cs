@@ -73,6 +73,8 @@ namespace Zalvelor.GuiComponents
                 process.StartInfo.UseShellExecute = true;
 
                 process.Start();
+                // Releases the handle of the started process; the process itself runs on.
+                process.Dispose();
             }
             catch (Exception e)
             {

@@ -377,7 +377,12 @@ namespace Zalvelor.GuiComponents
                 log.Error("Error in new editedConnection wizard finish", e);
                 // Reloading discards in-memory user-settings changes from SaveConnection, such as
                 // a new connection already added to SourceConnections and the new default name.
+                // An edited connection is taken again from the reloaded list, at the same place,
+                // so that the next Finish saves into the settings that are saved.
+                int editedIndex = SettingsHelper.UserSettings.SourceConnections.IndexOf(editedConnection);
                 SettingsHelper.ReloadUserSettings();
+                if (editedIndex >= 0)
+                    editedConnection = SettingsHelper.UserSettings.SourceConnections[editedIndex];
                 shellHelper.ShowErrorMessageBox(
                     string.Format(Constants.LogFormatProvider, 
                     "Internal error in application. {0} {1}",

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 using Zalvelor.GuiComponents;
@@ -13,6 +14,8 @@ namespace Zalvelor.Tests
     {
         private sealed class MemorySettings : ISettingsHelper
         {
+            private readonly UserSettingsManager<UserSettings> store =
+                new UserSettingsManager<UserSettings>(Path.Combine(TempAppData.Folder, Guid.NewGuid().ToString("N")));
             public UserSettings UserSettings { get; set; }
             public GuiSettings GuiSettings { get; set; }
             public AppSettings ApplicationSettings { get { return null; } }
@@ -20,9 +23,9 @@ namespace Zalvelor.Tests
             public Uri AboutVodafone360AbsoluteUrl { get { return null; } }
             public Uri AboutMemoTooAbsoluteUrl { get { return null; } }
             public void LoadSettings() { }
-            public void SaveAndLoadUserSettings() { }
+            public void SaveAndLoadUserSettings() { UserSettings = store.SaveAndLoad(UserSettings); }
             public void SaveAndLoadGuiSettings() { }
-            public void ReloadUserSettings() { }
+            public void ReloadUserSettings() { UserSettings = store.Load(); }
             public Uri GetWhatsNewUri(string version) { return null; }
         }
 
@@ -119,16 +122,21 @@ namespace Zalvelor.Tests
         [Fact]
         public void EditSource_ShowsTheConnectionsValuesAndSavesTheChanges()
         {
-            var connection = new SourceConnection { SourceType = SourceType.Plaxo, Name = "Work", UserName = "anna", Password = "old",
-                AppendConverterSetting = new AppendConverterSetting("+44"), SkipFaxNumbers = true };
-            settings.UserSettings.SourceConnections.Add(connection);
+            settings.UserSettings.SourceConnections.Add(new SourceConnection { SourceType = SourceType.Plaxo, Name = "Work", UserName = "anna",
+                Password = "old", AppendConverterSetting = new AppendConverterSetting("+44"), SkipFaxNumbers = true });
+            settings.SaveAndLoadUserSettings();
             settings.GuiSettings.ReplaceConverterSetting = new ReplaceConverterSetting("00", "+");
 
-            WizardController wizard = OpenWizard(connection);
+            WizardController wizard = OpenWizard(settings.UserSettings.SourceConnections[0]);
             var plaxo = Assert.IsAssignableFrom<IPlaxoConnectionProperties>(wizard.CurrentPage);
             Assert.Equal("Edit Plaxo source", plaxo.Title);
             Assert.Equal("Work", plaxo.ConnectionName);
             Assert.Equal("anna", plaxo.UserName);
+            plaxo.Password = string.Empty;
+            wizard.NextStep();
+            wizard.NextStep();
+            Assert.Single(shell.Errors);
+            wizard.ShowPrevious();
             plaxo.Password = "new";
             wizard.NextStep();
             var converters = Assert.IsAssignableFrom<IPhoneConverters>(wizard.CurrentPage);
@@ -139,8 +147,8 @@ namespace Zalvelor.Tests
             converters.IsAppendConverterEnabled = false;
             wizard.NextStep();
 
-            Assert.Empty(shell.Errors);
-            Assert.Same(connection, Assert.Single(settings.UserSettings.SourceConnections));
+            Assert.Single(shell.Errors);
+            SourceConnection connection = Assert.Single(settings.UserSettings.SourceConnections);
             Assert.Equal("new", connection.Password);
             Assert.Null(connection.AppendConverterSetting);
             Assert.Null(settings.GuiSettings.AppendConverterSetting);

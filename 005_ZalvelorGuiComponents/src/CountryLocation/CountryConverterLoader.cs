@@ -91,9 +91,9 @@ namespace Zalvelor.GuiComponents.CountryLocation
                 log.DebugFormat("Cannot load country from culture = [{0}]", currentCulture);
                 return string.Empty; // marker value
             }
-            // Upper-cased so a culture like "sr-latn-RS" still yields its second part, here
-            // "LATN", to match against keys.
-            string countryName = countrySplitted[1].Trim().ToUpperInvariant();
+            // The region is the last part, so "sr-Latn-RS" gives "RS"; upper-cased to match the
+            // keys.
+            string countryName = countrySplitted[countrySplitted.Length - 1].Trim().ToUpperInvariant();
 
 
             log.DebugFormat("Country name = [{0}]", countryName);
