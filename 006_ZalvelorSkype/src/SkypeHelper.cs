@@ -46,6 +46,9 @@ namespace Zalvelor.Skype
 
 		public void InitSkypeConnection(bool openSkypeWindow)
 		{
+			// A helper used again waits for a new attach: the signal and status of the last one go.
+			skypeAttachedEvent.Reset();
+			attachmentStatus = (TAttachmentStatus)(-1);
 			command = new Command();
 			skype = new SKYPE4COMLib.Skype();
 
@@ -62,13 +65,12 @@ namespace Zalvelor.Skype
 
 		/// <summary>
 		/// Pumps the message loop between one-second waits, so the attach status event can arrive
-		/// on this thread. This gives about 30 seconds in total and ignores
-		/// TimeToWaitForAttachment.
+		/// on this thread, for about TimeToWaitForAttachment in total.
 		/// </summary>
 		private void WaitUntilTimeout()
 		{
 			var timeconnected = false;
-			for (var i = 0; i < 30; i++)
+			for (var i = 0; i < timeToWaitForAttachment.TotalSeconds; i++)
 			{
 				Application.DoEvents();
 				timeconnected = skypeAttachedEvent.WaitOne(1000, false);
