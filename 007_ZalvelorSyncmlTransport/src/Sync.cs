@@ -41,7 +41,7 @@ namespace Zalvelor.SyncmlTransport
             }
         }
 
-        private readonly List<Add> addsList;
+        private readonly List<Add> addsList = new List<Add>();
 
         public IList<Add> AddsList
         {

@@ -115,8 +115,8 @@ namespace Zalvelor.SyncmlTransport
             status.Cmd = "SyncHdr";
             status.TargetRef = sourceLocUri;
             status.SourceRef = url.ToString();
-            // Acknowledges the server's header with the same code the login check expects.
-            status.Data = 212;
+            // Acknowledges the server's header with a plain OK.
+            status.Data = 200;
             packet.SyncBodyItems.Add(status);
 
             status = new Status();
@@ -183,9 +183,13 @@ namespace Zalvelor.SyncmlTransport
                 throw new SyncmlSyncException(ExceptionType.AuthenticationError);
             }
 
-            // A missing Alert status would cause a NullReferenceException here, not a SyncML
-            // error. 404 marks the database as invalid; 508 is accepted.
+            // 404 marks the database as invalid; 508 is accepted.
             Status alertStatus = packet.GetStatusByCmd("Alert");
+            if (alertStatus == null)
+            {
+                log.Error("Empty Alert Status in response packet. Invalid response.");
+                throw new SyncmlSyncException(ExceptionType.InvalidContent);
+            }
             if ((404 == alertStatus.Data) && (alertStatus.Data.HasValue))
             {
                 log.Info("Server reject alert command with invalid database code");
@@ -269,6 +273,11 @@ namespace Zalvelor.SyncmlTransport
             if (checkSyncStatus)
             {
                 Status syncStatus = packet.GetStatusByCmd("Sync");
+                if (syncStatus == null)
+                {
+                    log.ErrorFormat("Server response does not contain required elemet [{0}]. Packet content: {1}", "Sync", packet);
+                    throw new SyncmlSyncException(ExceptionType.InvalidContent);
+                }
                 if ((200 != syncStatus.Data) || (!syncStatus.Data.HasValue))
                 {
                     log.ErrorFormat("Server reject authentication with Status Data: {0}", syncStatus.Data);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,10 +18,14 @@ namespace Zalvelor.Tests
         {
             private readonly HttpSender sender = new HttpSender();
             public int Posts;
+            public readonly List<int?> HeaderAcknowledgements = new List<int?>();
 
             public SyncmlPacket SendPacket(SyncmlPacket syncmlPacket, Uri url)
             {
                 Posts++;
+                Status headerStatus = syncmlPacket.GetStatusByCmd("SyncHdr");
+                if (headerStatus != null)
+                    HeaderAcknowledgements.Add(headerStatus.Data);
                 return sender.SendPacket(syncmlPacket, url);
             }
         }
@@ -54,6 +59,7 @@ namespace Zalvelor.Tests
 
                 Assert.Equal(vcards, contacts.Count);
                 Assert.True(sender.Posts > 2, "contacts come over several messages");
+                Assert.Equal(Enumerable.Repeat((int?)200, sender.Posts - 1), sender.HeaderAcknowledgements);
                 var dvorak = contacts.Single(c => c.LastName == "Dvořák");
                 Assert.Equal("Antonín", dvorak.FirstName);
                 Assert.Contains(dvorak.Phones, p => p.Number == "+420 222 333 444 x55");

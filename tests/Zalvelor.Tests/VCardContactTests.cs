@@ -34,6 +34,7 @@ namespace Zalvelor.Tests
             Assert.Equal("Dvořák", contact.LastName);
             Assert.Equal("Jan", contact.FirstName);
             Assert.Equal("Škoda s.r.o.", contact.Organization);
+            Assert.Equal("Acme Ltd", new VCardContact("BEGIN:VCARD\nORG;ENCODING=QUOTED-PRINTABLE:Acme=20=\nLtd\nEND:VCARD\n").Organization);
         }
     }
 }

@@ -87,11 +87,11 @@ namespace Zalvelor.SyncmlTransport.VCard
             if (!string.IsNullOrEmpty(encoding))
             {
                 byte[] decodedBytes = ApplyDecoding(parsedValue, reader, encoding);
-                // Decoded bytes become text only when a charset is given; otherwise the raw,
-                // still-encoded text is kept as the value.
-                if ((decodedBytes != null) && (!string.IsNullOrEmpty(charset)))
+                // Decoded bytes become text in the given charset, or in UTF-8 when none is given
+                // (it reads plain ASCII the same).
+                if (decodedBytes != null)
                 {
-                    parsedValue = ApplyCharset(decodedBytes, charset);
+                    parsedValue = ApplyCharset(decodedBytes, string.IsNullOrEmpty(charset) ? "UTF-8" : charset);
                 }
             }
             value = parsedValue;
