@@ -91,9 +91,9 @@ namespace Zalvelor.GuiComponents.CountryLocation
                 log.DebugFormat("Cannot load country from culture = [{0}]", currentCulture);
                 return string.Empty; // marker value
             }
-            // The region is the last part, so "sr-Latn-RS" gives "RS"; upper-cased to match the
-            // keys.
-            string countryName = countrySplitted[countrySplitted.Length - 1].Trim().ToUpperInvariant();
+            // A four-letter script part is passed over, so "sr-Latn-RS" gives "RS" and
+            // "ca-ES-valencia" still "ES"; upper-cased to match the keys.
+            string countryName = countrySplitted[countrySplitted.Length > 2 && countrySplitted[1].Length == 4 ? 2 : 1].Trim().ToUpperInvariant();
 
 
             log.DebugFormat("Country name = [{0}]", countryName);
