@@ -264,7 +264,7 @@ namespace Zalvelor.Skype
 
 				// Unknown, never-friend and deleted contacts all count as absent, so they go
 				// through the add path again.
-				if ((TBuddyStatus) contactUser.BuddyStatus == TBuddyStatus.budUnknown
+				if (contactUser.BuddyStatus == TBuddyStatus.budUnknown
 				    || contactUser.BuddyStatus == TBuddyStatus.budNeverBeenFriend
 				    || contactUser.BuddyStatus == TBuddyStatus.budDeletedFriend)
 				{
