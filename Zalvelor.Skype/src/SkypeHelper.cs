@@ -233,7 +233,7 @@ namespace Zalvelor.Skype
 			{
 				// Error 31 is read as "the client refused this name or number"; the caller reports
 				// it as Refused.
-				if (31 == reply.ErrorCode)		// Unknown message ID: {0} 
+				if (SkypeErrorCodes.UnknownMessageId == reply.ErrorCode)		// Unknown message ID: {0} 
 				{
 					return false;
 				}
