@@ -119,9 +119,7 @@ namespace Zalvelor.GuiComponents {
         {
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             // The cast fails if the section is declared with another type.
-            var settings = (AppSettings)config.GetSection("ZalvelorSettings");
-
-            return settings;
+            return (AppSettings)config.GetSection("ZalvelorSettings");
         }
     }
 }

@@ -65,8 +65,7 @@ namespace Zalvelor.GuiComponents
         public SyncmlSyncSettings GetSyncmlSource(string userName, string password)
         {
 			// new Uri throws UriFormatException when Url is not an absolute URI.
-			var source = new SyncmlSyncSettings(userName, password, TargetContactDB, new Uri(Url));
-            return source;
+            return new SyncmlSyncSettings(userName, password, TargetContactDB, new Uri(Url));
         }
     }
 }

@@ -54,8 +54,7 @@ namespace Zalvelor.GuiComponents
 
             // A missing file yields new T() without logging an error; a corrupt file also yields
             // new T(), with an error logged.
-            T result = !File.Exists(FilePath) ? new T() : LoadSettingsFromFileOrEmptyOnError();
-            return result;
+            return !File.Exists(FilePath) ? new T() : LoadSettingsFromFileOrEmptyOnError();
         }
 
 
