@@ -234,11 +234,11 @@ namespace Zalvelor.GuiComponents
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public void OpenScheduleWindow()
         {
-            IScheduleFormsController connectionsController = null;
+            IScheduleFormsController scheduleFormsController = null;
             try
             {
-                connectionsController = factory.Create<IScheduleFormsController>();
-                connectionsController.View.ShowDialog();
+                scheduleFormsController = factory.Create<IScheduleFormsController>();
+                scheduleFormsController.View.ShowDialog();
             }
             catch (Exception exception)
             {
@@ -247,9 +247,9 @@ namespace Zalvelor.GuiComponents
             }
             finally
             {
-                if (connectionsController != null)
+                if (scheduleFormsController != null)
                 {
-                    factory.Release(connectionsController);
+                    factory.Release(scheduleFormsController);
                 }
             }
         }

@@ -173,9 +173,9 @@ namespace Zalvelor.GuiComponents
             IList<Type> types = GetWizardTypes(activeSource, isEditMode);
 
             activePages.Clear();
-            foreach (Type page in types)
+            foreach (Type pageType in types)
             {
-                IBaseWizardPage foundPage = FindPage(AllPages, page);
+                IBaseWizardPage foundPage = FindPage(AllPages, pageType);
                 activePages.Add(foundPage);
             }
         }
@@ -215,9 +215,9 @@ namespace Zalvelor.GuiComponents
 
         private void SetPropertiesFromConvertorsPage(SourceConnection connection)
         {       
-            var countryConverterSetting = GetPhoneConverters();
-            SetupConverters(connection.ReplaceConverterSetting, connection.AppendConverterSetting, countryConverterSetting);
-            countryConverterSetting.SkipFaxNumbers = connection.SkipFaxNumbers;
+            var phoneConverter = GetPhoneConverters();
+            SetupConverters(connection.ReplaceConverterSetting, connection.AppendConverterSetting, phoneConverter);
+            phoneConverter.SkipFaxNumbers = connection.SkipFaxNumbers;
         }
 
         private void InitControlsForNew()
