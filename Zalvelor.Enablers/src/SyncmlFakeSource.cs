@@ -20,7 +20,7 @@ namespace Zalvelor.Enablers
         public const string InvalidUserName = "invalid";
         public const string ErrorUserName = "error";
 
-        private readonly List<VCardContact> ńontactsToReturn;
+        private readonly List<VCardContact> contactsToReturn;
         private readonly TimeSpan timeToSleep;
         private readonly CancelCheck cancelCheck;
 
@@ -28,26 +28,26 @@ namespace Zalvelor.Enablers
         {
             this.timeToSleep = timeToSleep;
             this.cancelCheck = cancelCheck;
-            ńontactsToReturn = new List<VCardContact>();
+            contactsToReturn = new List<VCardContact>();
 
             VCardContact contact1 = new VCardContact();
             contact1.FirstName = "GivenName1";
             contact1.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "+100000000001"));
             contact1.Phones.Add(new VCardPhone(PhoneTypes.Home, "+100000000002"));
-            ńontactsToReturn.Add(contact1);
+            contactsToReturn.Add(contact1);
             ReturnContacts++;
 
             VCardContact contact2 = new VCardContact();
             contact2.FirstName = "GivenName2";
             contact2.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "+100000000003"));
-            ńontactsToReturn.Add(contact2);
+            contactsToReturn.Add(contact2);
             ReturnContacts++;
 
             VCardContact contact3 = new VCardContact();
             contact3.FirstName = "invalidContact";
             // A one-digit number included deliberately as a contact with an unusable phone number.
             contact3.Phones.Add(new VCardPhone(PhoneTypes.Mobile, "3"));
-            ńontactsToReturn.Add(contact3);
+            contactsToReturn.Add(contact3);
             ReturnContacts++;
         }
 
@@ -78,7 +78,7 @@ namespace Zalvelor.Enablers
 
             // The sleep ignores CancelCheck, so cancelling does not cut the delay short.
             Thread.Sleep(TimeToSleep);
-            return SyncmlServerRefeshSource.ConvertContacts(ńontactsToReturn, new VCardConverterVodafone360Specific());
+            return SyncmlServerRefeshSource.ConvertContacts(contactsToReturn, new VCardConverterVodafone360Specific());
         }
 
         public IList<string> FetchGroups(SyncSettings syncSetting)

@@ -62,7 +62,7 @@ namespace Zalvelor.Enablers.Skype
 
             // True only when there is exactly one phone. That single phone then gets the plain
             // contact name without a type suffix.
-            var hasOnlyOnePhoneOrNoPhones = baseContact.PhoneCollection.Count == 1;
+            var hasOnlyOnePhone = baseContact.PhoneCollection.Count == 1;
 
             foreach (BasePhone phone in baseContact.PhoneCollection)
             {
@@ -75,7 +75,7 @@ namespace Zalvelor.Enablers.Skype
                     string name = string.Empty;
                     if (!string.IsNullOrEmpty(contactName))
                     {
-                        if (string.IsNullOrEmpty(phone.PhoneType) || hasOnlyOnePhoneOrNoPhones)
+                        if (string.IsNullOrEmpty(phone.PhoneType) || hasOnlyOnePhone)
                         {
                             name = contactName;
                         }
