@@ -100,7 +100,7 @@ namespace Zalvelor.Enablers
 
         public static SyncmlSetting GetSyncmlSetting(SyncmlSyncSettings syncmlSyncSetting)
         {
-            SyncmlSetting syncmlSetting = new SyncmlSetting
+            return new SyncmlSetting
                 {
                     UserName = syncmlSyncSetting.UserName,
                     Password = syncmlSyncSetting.Password,
@@ -108,8 +108,6 @@ namespace Zalvelor.Enablers
                     SourceLocUri = CalcSourceLocUri(syncmlSyncSetting.UserName),
                     Url = syncmlSyncSetting.Url
                 };
-
-            return syncmlSetting;
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace Zalvelor.Enablers
             var action = GetFormPostUrl(loginForm);
             var values = SetFormValues(loginForm, username, password);
             var cookies = SendLoginRequest(action, values);
-            var contactsString = GetContactsString(cookies);
-            return contactsString;
+            return GetContactsString(cookies);
         }
 
 
@@ -85,8 +84,7 @@ namespace Zalvelor.Enablers
             // The scraped hidden values come back HTML-decoded and escaped; the credentials are
             // escaped here.
             sb.AppendFormat("{0}={1}&{2}={3}", "login", Uri.EscapeDataString(username ?? string.Empty), "passwd", Uri.EscapeDataString(password ?? string.Empty));
-            res = sb.ToString();
-            return res;
+            return sb.ToString();
         }
 
         public string GetLoginForm()
@@ -179,10 +177,7 @@ namespace Zalvelor.Enablers
         /// </summary>
         private static string GetRegExParsedValue(string strPattern, string strSearch)
         {
-            //regex pattern
-            string strRegex = strPattern;
-          
-            var re = new Regex(strRegex, RegexOptions.Multiline);
+            var re = new Regex(strPattern, RegexOptions.Multiline);
 
             //Match the search string with the pattern
             Match m = re.Match(strSearch);

@@ -40,14 +40,11 @@ namespace Zalvelor.Enablers.Outlook
             OutlookSyncSettings outlookSyncSetting = syncSetting.ConvertToSpecificSettingType<OutlookSyncSettings>();
 
             string folder = outlookSyncSetting.OutlookFolder;
-            var outlookFolder = folder;
-            guiLog.InfoFormat("Import contacts from Outlook folder: {0}", outlookFolder);
+            guiLog.InfoFormat("Import contacts from Outlook folder: {0}", folder);
             
-            List<OutlookContact> contactList;
             try
             {    
-                contactList = OutlookSpecific.GetContacts(folder);
-                return ConvertContacts(contactList);
+                return ConvertContacts(OutlookSpecific.GetContacts(folder));
             }
             catch(COMException comException)
             {
