@@ -101,7 +101,7 @@ namespace Zalvelor.Enablers.Plaxo
             BaseContact baseContact = new BaseContact
                 {
                     FullName = portableContact.DisplayName,
-                    SkypeId = portableContact.FindImsByType("skype")
+                    SkypeId = portableContact.FindImsByType(PortableContact.SkypeType)
                 };
 
             if(portableContact.PhoneNumbers != null)
