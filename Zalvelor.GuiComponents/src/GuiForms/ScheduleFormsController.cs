@@ -119,8 +119,8 @@ namespace Zalvelor.GuiComponents.GuiForms
             }
 
             settings.ScheduledImportEnabled = scheduledImportEnabled;
-            int integer;
-            if (!Int32.TryParse(textInterval, out integer))
+            int minutes;
+            if (!Int32.TryParse(textInterval, out minutes))
             {
                 log.ErrorFormat("Can not convert interval provider to time period. Entered interval provider is : {0}",
                                 textInterval);
@@ -128,7 +128,7 @@ namespace Zalvelor.GuiComponents.GuiForms
             }
             // The text is read as whole minutes, for example "90" gives 1 h 30 min; zero and
             // negatives are accepted here.
-            settings.ImportPeriod = new TimeSpan(0, integer, 0);
+            settings.ImportPeriod = new TimeSpan(0, minutes, 0);
 
             // Clear isScheduled flag on all sources
             foreach (SourceConnection connection in settings.SourceConnections)
