@@ -254,8 +254,8 @@ namespace Zalvelor.GuiComponents.GuiForms.CommonWizardPages.Gmail
             if (result.ResultStatus != SyncReturnType.Success) return;
 
             var groups = result as SyncStatusGroups;
-            string text = string.Format(Constants.LogFormatProvider, "Successfully loaded {0} groups", result.Count);
-            backgroundJob.UpdateStatusText(text, true);
+            string message = string.Format(Constants.LogFormatProvider, "Successfully loaded {0} groups", result.Count);
+            backgroundJob.UpdateStatusText(message, true);
             // A Success status that is not a SyncStatusGroups updates only the count text.
             if (groups == null)
             {
