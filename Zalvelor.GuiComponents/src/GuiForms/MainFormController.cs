@@ -312,8 +312,7 @@ namespace Zalvelor.GuiComponents.GuiForms
         public void ResizeAndPosition(GuiSettings settings)
         {
             // fixed size
-            Size minimumSize = view.Size;
-            view.MinimumSize = minimumSize;
+            view.MinimumSize = view.Size;
 
             if (!settings.MainFormSize.IsEmpty)
             {

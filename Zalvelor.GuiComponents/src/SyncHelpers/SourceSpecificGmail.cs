@@ -27,7 +27,7 @@ namespace Zalvelor.GuiComponents.SyncHelpers
         /// </summary>
         protected override SyncSettings SourceSpecificSettingsInitialization(SourceConnection connection)
         {
-            var settings = new OAuth2Settings(this.SyncType)
+            return new OAuth2Settings(this.SyncType)
             {
                 SourceGroup = connection.SourceGroup,
                 AccessToken = connection.AccessToken,
@@ -35,8 +35,6 @@ namespace Zalvelor.GuiComponents.SyncHelpers
                 AccessTokenExpiresIn = connection.AccessTokenExpiresIn,
                 TokenType = connection.TokenType
             };
-
-            return settings;
         }
 
         public override void UpdateSettings(SourceConnection connection, SyncSettings syncSettings)

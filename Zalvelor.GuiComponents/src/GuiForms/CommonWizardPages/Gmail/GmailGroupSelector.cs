@@ -299,8 +299,7 @@ namespace Zalvelor.GuiComponents.GuiForms.CommonWizardPages.Gmail
         {
             SyncSettings settings = CreateSyncSettings();
             ISyncController controller = syncControllerFactory.GetObject<ISyncController>(settings.SyncType.ToString());
-            SyncStatus result = controller.LoadGroups(settings);
-            return result;
+            return controller.LoadGroups(settings);
         }
 
         private SyncSettings CreateSyncSettings()
