@@ -125,12 +125,12 @@ namespace Zalvelor.Controller
         /// </summary>
         public int CompareTo(object obj)
         {
-            var a = obj as BaseContact;
-            if (a != null)
+            var other = obj as BaseContact;
+            if (other != null)
             {
                 var self = ToString();
 
-                return string.Compare(self, a.ToString(), StringComparison.OrdinalIgnoreCase);
+                return string.Compare(self, other.ToString(), StringComparison.OrdinalIgnoreCase);
             }
 
             // Any non-contact argument, null included, throws instead of returning a value.

@@ -71,12 +71,12 @@ namespace Zalvelor.Controller
             var sb = new StringBuilder();
 
             var first = true;
-            foreach (var number in this)
+            foreach (var phone in this)
             {
                 if (!first) sb.Append(", ");
                 first = false;
 
-                sb.Append(number);
+                sb.Append(phone);
             }
 
             return sb.ToString();
@@ -87,9 +87,9 @@ namespace Zalvelor.Controller
         /// </summary>
         public BasePhone FindByType(string phoneType)
         {
-            foreach (var number in this)
+            foreach (var phone in this)
             {
-                if (number.PhoneType == phoneType) return number;
+                if (phone.PhoneType == phoneType) return phone;
             }
 
             return null;
@@ -101,9 +101,9 @@ namespace Zalvelor.Controller
         /// </summary>
         public BasePhone FindByNumber(string phoneNumber)
         {
-            foreach (var number in this)
+            foreach (var phone in this)
             {
-                if (number.Number == phoneNumber) return number;
+                if (phone.Number == phoneNumber) return phone;
             }
 
             return null;
