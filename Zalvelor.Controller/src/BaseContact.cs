@@ -128,9 +128,7 @@ namespace Zalvelor.Controller
             var other = obj as BaseContact;
             if (other != null)
             {
-                var self = ToString();
-
-                return string.Compare(self, other.ToString(), StringComparison.OrdinalIgnoreCase);
+                return string.Compare(ToString(), other.ToString(), StringComparison.OrdinalIgnoreCase);
             }
 
             // Any non-contact argument, null included, throws instead of returning a value.

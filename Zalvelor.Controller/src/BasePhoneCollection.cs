@@ -20,8 +20,7 @@ namespace Zalvelor.Controller
 
             for (var i = 0; i < Count; i++)
             {
-                var res = this[i].Equals(obj[i]);
-                if (!res) return false;
+                if (!this[i].Equals(obj[i])) return false;
             }
 
             return true;
