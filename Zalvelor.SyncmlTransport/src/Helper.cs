@@ -2,13 +2,13 @@ namespace Zalvelor.SyncmlTransport
 {
     public static class Helper
     {
-        public static int? TryParse(string par)
+        public static int? TryParse(string text)
         {
             int? value = null;
-            int x;
-            bool Success = int.TryParse(par, out x);
+            int parsed;
+            bool Success = int.TryParse(text, out parsed);
             if (Success)
-                value = x;
+                value = parsed;
 
             return value;
         }

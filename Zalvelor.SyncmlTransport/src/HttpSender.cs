@@ -39,14 +39,14 @@ namespace Zalvelor.SyncmlTransport
                 if (log.IsDebugEnabled)
                     log.DebugFormat("Send request to the [{0}] (username/password banned):{1}", url, syncmlPacket);
 
-                var request1Xml = syncmlPacket.GetFullString();
+                var requestXml = syncmlPacket.GetFullString();
 
                 // Send Request
                 using (var requestStream = request.GetRequestStream())
                 {
                     using (var syncmlStream = new StreamWriter(requestStream, utf8Encoding))
                     {
-                        syncmlStream.Write(request1Xml);
+                        syncmlStream.Write(requestXml);
                         // The writer must be closed so buffered text reaches the request stream
                         // before GetResponse is called.
                         syncmlStream.Close();

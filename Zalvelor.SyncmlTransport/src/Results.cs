@@ -16,17 +16,17 @@ namespace Zalvelor.SyncmlTransport
 
         public Results(XmlNode node, XmlNamespaceManager namespaceManager) : base("Results", node, namespaceManager)
         {
-            XmlNode item = node.SelectSingleNode("ns:Item/ns:Data", namespaceManager);
-            if (item != null)
+            XmlNode dataNode = node.SelectSingleNode("ns:Item/ns:Data", namespaceManager);
+            if (dataNode != null)
             {
-                XmlNode cdataNode = item.FirstChild;
+                XmlNode cdataNode = dataNode.FirstChild;
                 if ((cdataNode != null) && (XmlNodeType.CDATA == cdataNode.NodeType))
                 {
                     data = cdataNode.InnerText;
                     return;
                 }
 
-                data = item.InnerXml;
+                data = dataNode.InnerXml;
             }
         }
 

@@ -174,8 +174,8 @@ namespace Zalvelor.SyncmlTransport
 
             // Command IDs are 1-based and follow list order, so reordering the list renumbers
             // every command.
-            var s = syncBodyItems.Count;
-            for (int i = 0; i < s; i++) 
+            var count = syncBodyItems.Count;
+            for (int i = 0; i < count; i++) 
                 syncBodyItems[i].Write(writer, i + 1);
 
             if (isFinal)
