@@ -6,8 +6,7 @@ namespace Zalvelor.SyncmlTransport
         {
             int? value = null;
             int parsed;
-            bool Success = int.TryParse(text, out parsed);
-            if (Success)
+            if (int.TryParse(text, out parsed))
                 value = parsed;
 
             return value;

@@ -69,8 +69,7 @@ namespace Zalvelor.SyncmlTransport
             if (log.IsDebugEnabled)
                 log.DebugFormat("Received response:{0}", strResponse);
 
-            var response = new SyncmlPacket(strResponse);
-            return response;
+            return new SyncmlPacket(strResponse);
         }
    
 
