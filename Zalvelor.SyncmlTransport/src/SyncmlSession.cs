@@ -24,7 +24,7 @@ namespace Zalvelor.SyncmlTransport
         /// <summary>
         /// The requested sync type; the server's Alert may replace it.
         /// </summary>
-        private int syncType = 201;
+        private int syncType = SyncmlConstants.SyncTypeSlowSync;
         #endregion
 
         #region Properties
