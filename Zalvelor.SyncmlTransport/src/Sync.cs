@@ -65,7 +65,6 @@ namespace Zalvelor.SyncmlTransport
         /// <param name="namespaceManager">XmlNamespaceManager used for parsing.</param>
         public Sync(XmlNode node, XmlNamespaceManager namespaceManager) : base("Sync", node, namespaceManager)
         {
-            addsList = new List<Add>();
             XmlNodeList adds = node.SelectNodes("ns:Add", namespaceManager);
 
             foreach (XmlNode add in adds)
